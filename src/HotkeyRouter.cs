@@ -25,6 +25,7 @@ namespace TELTATRO.AppHotKeyKit
             return StringManager.GetSL( typeof(LocalizedStrings), id, s );
         }
     }
+    abstract class S : LocalizedStrings { }
     public class HotkeyRouter : Controller, IDisposable
     {
         private IResponder mResponder;
@@ -150,7 +151,7 @@ namespace TELTATRO.AppHotKeyKit
             // Once the modifier bits are stripped, the rest of keys is the virtual-key code. For
             // example, Ctrl+Shift+F1 gives modifiers 2|4 = 6 and the key F1.
             if (! User32.RegisterHotKey(m_Window.Handle, RegisterId, modifiers, (int) keys )) {
-                throw new AppKitException(String.Format(LocalizedStrings.Get(2, "Failed to register hotkey: "), originalKeys.ToString()) );
+                throw new AppKitException(String.Format(LocalizedStrings.Get(2, "Failed to register hotkey: {0}"), originalKeys.ToString()) );
             }
             mIsRegistered = true;
         }
@@ -166,6 +167,7 @@ namespace TELTATRO.AppHotKeyKit
 
         public bool Unregister() {
             if ( ! mIsRegistered ) return true;
+            mIsRegistered = false;
             return  User32.UnregisterHotKey( m_Window.Handle, RegisterId);
         }
     }
@@ -211,7 +213,8 @@ namespace TELTATRO.AppHotKeyKit
         public DummyWindowWithEvent() {
             // Default CreateParams give an invisible window, whose handle only serves to receive
             // the hotkey messages.
-            CreateParams cp = new CreateParams();
+            // Mono's CreateHandle throws on a null caption, so it gets an empty one.
+            CreateParams cp = new CreateParams { Caption = string.Empty };
             CreateHandle( cp );
         }
         public new void Dispose() {
