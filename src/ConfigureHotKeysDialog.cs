@@ -88,7 +88,7 @@ namespace TELTATRO.AppHotKeyKit
 		{
 			base.OnDialogInit(e);
 
-			mCommands.RowValidating += new DataGridViewCellCancelEventHandler(mCommands_RowValidating);
+			mCommands.RowLeave += new DataGridViewCellEventHandler(mCommands_RowLeave);
 			mKeys.ScrollAlwaysVisible = true;
 			mCommands.AllowUserToDeleteRows = false;
 			mCommands.AllowUserToResizeColumns = false;
@@ -248,7 +248,7 @@ namespace TELTATRO.AppHotKeyKit
 		/// Runs before the selection leaves a row, so the choice made for that row is saved into
 		/// its command first.
 		/// </summary>
-		void mCommands_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
+		void mCommands_RowLeave(object sender, DataGridViewCellEventArgs e)
 		{
 			AssignKeys();
 		}
@@ -521,20 +521,18 @@ namespace TELTATRO.AppHotKeyKit
 			}
 		}
 		/// <summary>
-		/// Lists every other command, in any known scope, that is bound to the same shortcut. Only
-		/// rows in the current table are checked.
+		/// Lists every other command, in any known scope, that is bound to the same shortcut.
 		/// </summary>
 		private void GetShortcutConflict(Keys keys, CustomizedCommand curcmd)
 		{
 			CoreKit.StringList result = new CoreKit.StringList();
 
-			foreach (DataGridViewRow row in mCommands.Rows)
+			foreach (String uiEditorName in mDatabase.ShortcutControls)
 			{
-				foreach (String uiEditorName in mDatabase.ShortcutControls)
+				foreach (CustomizedCommand cmd in mDatabase[uiEditorName])
 				{
 					if (mDatabase.UIEditorNames.ContainsKey(uiEditorName))
 					{
-						CustomizedCommand cmd = (CustomizedCommand)row.Tag;
 						Keys _keys = mDatabase.LookupShortcutKeys(cmd.Command, uiEditorName);
 						// Keys.None never counts as a conflict. Keys are compared by their string
 						// form.
@@ -598,7 +596,7 @@ namespace TELTATRO.AppHotKeyKit
 		protected override void OnValidateInput(System.ComponentModel.CancelEventArgs e)
 		{
 			// Commits the current row's choice, since accepting with OK does not trigger
-			// RowValidating.
+			// RowLeave.
 			AssignKeys();
 
 			base.OnValidateInput(e);

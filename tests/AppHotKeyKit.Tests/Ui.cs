@@ -51,16 +51,14 @@ namespace TELTATRO.AppHotKeyKit.Tests
 		/// Opens the Keyboard Shortcuts dialog the way the Tools menu does and runs act on it once
 		/// it is shown. act closes it; it is cancelled when act fails.
 		/// </summary>
-		public static DialogResult OpenDialog(MainWindow main, Action<ConfigureHotKeysDialog> act)
+		public static void OpenDialog(MainWindow main, Action<ConfigureHotKeysDialog> act)
 		{
-			DialogResult result = DialogResult.None;
 			When(f => f is ConfigureHotKeysDialog, f =>
 			{
 				try { act((ConfigureHotKeysDialog)f); }
 				finally { if (f.Visible) f.Close(); }
 			});
 			main.HandleCommand(main, new ToolsConfigureHotKeysCommand());
-			return result;
 		}
 
 		/// <summary>
@@ -117,6 +115,14 @@ namespace TELTATRO.AppHotKeyKit.Tests
 		public static void Press(string keys)
 		{
 			Process.Start("xdotool", "key " + keys).WaitForExit();
+		}
+
+		/// <summary>
+		/// Clicks the mouse at that point of the X display.
+		/// </summary>
+		public static void Click(int x, int y)
+		{
+			Process.Start("xdotool", "mousemove " + x + " " + y + " click 1").WaitForExit();
 		}
 	}
 }
