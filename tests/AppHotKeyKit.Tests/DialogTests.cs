@@ -38,12 +38,6 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			return Ui.Find<DataGridView>(d, "mCommands").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " = " + r.Cells[1].Value).ToArray();
 		}
 
-		private static void ChooseKey(Form d, string key)
-		{
-			ListBox keys = Ui.Find<ListBox>(d, "mKeys");
-			keys.SelectedItem = keys.Items.Cast<DialogItem>().First(i => (string)i.Value == key);
-		}
-
 		/// <summary>
 		/// Moves to another row as a click on it does.
 		/// </summary>
@@ -77,7 +71,7 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			Save(CustomizedCommandDatabase.XmlEditorScope, new TextInsertCommand { DefaultArgument = "<b>" }, Keys.K | Keys.Control);
 			Ui.Run(main => Ui.OpenDialog(main, d =>
 			{
-				ChooseKey(d, "K");
+				Ui.ChooseKey(d, "K");
 				Ui.Find<CheckBox>(d, "mShift").Checked = true;
 				Assert.Equal("Configure Hot Keys... = Ctrl+Shift+K", Rows(d)[0]);
 				Ui.Find<CheckBox>(d, "mShift").Checked = false;
@@ -106,9 +100,9 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			Ui.Run(main => Ui.OpenDialog(main, d =>
 			{
 				Assert.False(Ui.Find<ComboBox>(d, "mCommandEditor").Enabled);
-				ChooseKey(d, "F6");
+				Ui.ChooseKey(d, "F6");
 				GoToRow(d, 1);
-				ChooseKey(d, "F5");
+				Ui.ChooseKey(d, "F5");
 				GoToRow(d, 0);
 				Click(d, "mOK");
 			}));
@@ -117,7 +111,7 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			Ui.Run(main => Ui.OpenDialog(main, d =>
 			{
 				Assert.Equal(edited, Rows(d));
-				ChooseKey(d, "F9");
+				Ui.ChooseKey(d, "F9");
 				Click(d, "mCancel");
 			}));
 			Assert.Equal(saved, File.ReadAllText(Path.Combine(mFolder, "Shortcuts.xml")));

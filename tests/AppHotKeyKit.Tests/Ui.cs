@@ -96,13 +96,19 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			return (T)parent.Controls.Find(name, true)[0];
 		}
 
+		public static void ChooseKey(Form dialog, string key)
+		{
+			ListBox keys = Find<ListBox>(dialog, "mKeys");
+			keys.SelectedItem = keys.Items.Cast<DialogItem>().First(i => (string)i.Value == key);
+		}
+
 		/// <summary>
 		/// Handles the program's messages until done, at most ten seconds.
 		/// </summary>
-		public static void Pump(Func<bool> done)
+		public static void Pump(Func<bool> done, double seconds = 10)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
-			while (!done() && watch.Elapsed.TotalSeconds < 10)
+			while (!done() && watch.Elapsed.TotalSeconds < seconds)
 			{
 				System.Windows.Forms.Application.DoEvents();
 				Thread.Sleep(10);
