@@ -44,6 +44,8 @@ namespace TELTATRO.AppHotKeyKit.Tests
 			{
 				main.Close();
 				main.Dispose();
+				// Lets the closed window leave the display before anything looks for windows.
+				System.Windows.Forms.Application.DoEvents();
 			}
 		}
 
