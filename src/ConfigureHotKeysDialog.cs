@@ -409,6 +409,8 @@ namespace TELTATRO.AppHotKeyKit
 						{
 							if (((CustomizedCommand)row.Tag).Command == dialog.SelectedCommand)
 							{
+								// Mono keeps the first row selected beside it, even without MultiSelect.
+								mCommands.ClearSelection();
 								row.Selected = true;
 								mCommands.FirstDisplayedScrollingRowIndex = row.Index;
 								break;

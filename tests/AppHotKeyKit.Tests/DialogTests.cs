@@ -134,7 +134,7 @@ namespace TELTATRO.AppHotKeyKit.Tests
 				Click(d, "mAddCommand");
 				DataGridView grid = Ui.Find<DataGridView>(d, "mCommands");
 				Assert.Equal(new[] { "Configure Hot Keys... = Ctrl+J", "Play Back Macro: Tidy = None" }, Rows(d));
-				Assert.Equal(1, grid.SelectedRows[0].Index);
+				Assert.Equal(new[] { 1 }, grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
 
 				Ui.When(f => f is NoShortcutCommands, f => Click(f, "mOK"));
 				Click(d, "mAddCommand");
