@@ -19,8 +19,6 @@ namespace TELTATRO.AppKit
 		public Dialog()
 		{
 			mUA = new UserAssistent(this);
-			StartPosition = FormStartPosition.CenterParent;
-			ShowInTaskbar = false;
 		}
 
 		public UserAssistent UA { get { return mUA; } }
