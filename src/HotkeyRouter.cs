@@ -50,6 +50,7 @@ namespace TELTATRO.AppHotKeyKit
                 if ( hk.Tag is Command && hk.Tag.GetType() == cmdType) {
                     hk.Unregister();
                     mHotkeys.Remove( hk );
+                    hk.Dispose();
                 }
             }
         }
@@ -58,8 +59,14 @@ namespace TELTATRO.AppHotKeyKit
         public void RegisterCommand( Command cmd, Keys keys ) {
             HotkeyComponent hk = new HotkeyComponent();
             hk.Tag = cmd;
-            // Register throws before Add, so a key that fails is never kept in mHotkeys.
-            hk.Register( keys );
+            // Register throws before Add, so a key that fails is never kept in mHotkeys; its
+            // component is disposed.
+            try {
+                hk.Register( keys );
+            } catch {
+                hk.Dispose();
+                throw;
+            }
             mHotkeys.Add( hk );
             hk.Pressed += new EventHandler( hk_Pressed);
         }
@@ -118,6 +125,7 @@ namespace TELTATRO.AppHotKeyKit
         }
         public void Dispose() {
             if ( mIsRegistered ) Unregister();
+            m_Window.Dispose();
         }
         public event EventHandler Pressed;
         protected void MessageEvent( object sender, ref Message m, ref bool handled ) {
@@ -218,6 +226,9 @@ namespace TELTATRO.AppHotKeyKit
             CreateHandle( cp );
         }
         public new void Dispose() {
+            // Mono's DestroyWindow takes a handle's NativeWindow for a control's and throws on this
+            // plain one, so under Mono the window leaves NativeWindow's table first.
+            if ( Type.GetType( "Mono.Runtime" ) != null ) typeof( NativeWindow ).GetMethod( "RemoveFromTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).Invoke( null, new object[] { this } );
             if ( Handle != ( IntPtr ) 0 ) DestroyHandle();
         }
     }
