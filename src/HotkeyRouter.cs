@@ -183,7 +183,7 @@ namespace TELTATRO.AppHotKeyKit
     public class User32
     {
         [System.Runtime.InteropServices.DllImport("User32")]
-        public static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vlc);
+        public static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vk);
 
         [System.Runtime.InteropServices.DllImport("User32")]
         public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
