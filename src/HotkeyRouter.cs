@@ -229,7 +229,7 @@ namespace TELTATRO.AppHotKeyKit
             // Mono's DestroyWindow takes a handle's NativeWindow for a control's and throws on this
             // plain one, so under Mono the window leaves NativeWindow's table first.
             if ( Type.GetType( "Mono.Runtime" ) != null ) typeof( NativeWindow ).GetMethod( "RemoveFromTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).Invoke( null, new object[] { this } );
-            if ( Handle != ( IntPtr ) 0 ) DestroyHandle();
+            if ( Handle != IntPtr.Zero ) DestroyHandle();
         }
     }
 }
