@@ -95,9 +95,9 @@ namespace TELTATRO.AppHotKeyKit
             Keys key = db.LookupShortcutKeys( cmd );
             KeysConverter kc = new KeysConverter();
             string keystr = kc.ConvertToString( key );
-            UserAssistent e = new UserAssistent();
-            e.Format( LocalizedStrings.Get( 1, "Failed to register the hotkey:\n\n\t{0} = {1}\n\nProbably already registered by another application.\n\nUse the menu option \"Tools\\Configure Hot Keys...\" to change the assigned shortcut." ), cmd.MenuTitle, keystr );
-            e.ReportException();
+            UserAssistent ua = new UserAssistent();
+            ua.Format( LocalizedStrings.Get( 1, "Failed to register the hotkey:\n\n\t{0} = {1}\n\nProbably already registered by another application.\n\nUse the menu option \"Tools\\Configure Hot Keys...\" to change the assigned shortcut." ), cmd.MenuTitle, keystr );
+            ua.ReportException();
             return false;
         }
         private void hk_Pressed( object sender, EventArgs e ) {
