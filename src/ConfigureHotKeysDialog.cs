@@ -117,7 +117,7 @@ namespace TELTATRO.AppHotKeyKit
 
 				DataGridViewTextBoxColumn column2 = new DataGridViewTextBoxColumn();
 				column2.Name = "Shortcut";
-				column2.HeaderText = column2.HeaderText = S.Get(4, "Shortcut");
+				column2.HeaderText = S.Get(4, "Shortcut");
 				column2.ReadOnly = true;
 				column2.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
 				mCommands.Columns.Add(column2);
