@@ -535,10 +535,10 @@ namespace TELTATRO.AppHotKeyKit
 				{
 					if (mDatabase.UIEditorNames.ContainsKey(uiEditorName))
 					{
-						Keys _keys = mDatabase.LookupShortcutKeys(cmd.Command, uiEditorName);
+						Keys cmdKeys = mDatabase.LookupShortcutKeys(cmd.Command, uiEditorName);
 						// Keys.None never counts as a conflict. Keys are compared by their string
 						// form.
-						if (keys != Keys.None && KeysHelper.ToString(_keys) == KeysHelper.ToString(keys))
+						if (keys != Keys.None && KeysHelper.ToString(cmdKeys) == KeysHelper.ToString(keys))
 						{
 							// A row for the same command and argument as the current one is not
 							// reported against itself.
